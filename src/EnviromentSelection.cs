@@ -7,7 +7,7 @@ public class EnviromentSelection : MonoBehaviour
 
   public Toggle[] Environments;
 
-  public void Stat() {
+  public void Start() {
 
       // PlayerPrefs.GetInt returns 0 when the key is absent, so the first toggle is checked on
       // first run. A stored index outside the Environments range throws.
