@@ -213,6 +213,7 @@ public class GameplayManager : MonoBehaviour
     missionenablerscript mscript = LastMissionGameObject.GetComponent<missionenablerscript>();
     MissionManager SelectedMission = Missions[mscript.MissionIndex];
     GameplayScreensHandler gpd = GameObject.Find("GamePlaySceneHandler").GetComponent<GameplayScreensHandler>();
+    bool completed = gpd.MCScreen.activeSelf;
     gpd.MCScreen.SetActive(false);
     gpd.MFScreen.SetActive(false);
     timertext.SetActive(false);
@@ -226,7 +227,10 @@ public class GameplayManager : MonoBehaviour
     SelectedMission.MissionsObstacles.SetActive(false);
     RccCamera.transform.position = PlayerLastPosition;
     mscript.DisableAndReEnableWithDelay();
-    MessageScreen.GetComponent<CoinsEarnedScreen>().SetMessage("Congratulations You Earned 50,000 Coins For Completing Missions");
+    if (completed)
+      MessageScreen.GetComponent<CoinsEarnedScreen>().SetMessage("Congratulations You Earned " + mscript.CoinsToCollectAfterCompletion.ToString("N0") + " Coins For Completing Missions");
+    else
+      UpdateMessageTextGameFailed();
     MessageScreen.SetActive(true);
   }
 

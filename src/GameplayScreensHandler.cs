@@ -134,7 +134,7 @@ public class GameplayScreensHandler : MonoBehaviour {
 	}
 	public static void LevelDidFailed()
 	{
-		if (!Instance.GFScreen.activeSelf) {
+		if (!Instance.MFScreen.activeSelf) {
             Instance.MFScreen.SetActive (true);
             
 			Time.timeScale = 0.01f;

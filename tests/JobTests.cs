@@ -130,6 +130,7 @@ public class JobTests
     Engine.Run(30);
     Assert.Equal((true, 0.01f), (Shown("MissionFailScreen"), Time.timeScale));
     GM.UpdateMessageTextGameFailed();
+    GM.ResumeFromLastMission();
     Assert.Equal("Failed To Complete Mission", GM.MessageScreen.GetComponent<Text>().text);
   }
 
@@ -149,11 +150,13 @@ public class JobTests
   public void LeavingAMissionPutsEverythingBack()
   {
     StartMission();
+    GM.LastMissionGameObject.GetComponent<missionenablerscript>().CoinsToCollectAfterCompletion = 20000;
     Game.Do("drive Checkpoint1");
+    Game.Do("drive Checkpoint2");
     GM.ResumeFromLastMission();
     Assert.Equal(new Vector3(50, 0, 0), Vehicle.transform.position); // where the marker stands
     Assert.Equal((false, false, false, true, true), (Shown("Checkpointscene"), Shown("MissionsObstacles"), Shown("MissionMarker"), Shown("Checkpoint1"), Shown("MessageScreen")));
-    Assert.StartsWith("Congratulations", GM.MessageScreen.GetComponent<Text>().text);
+    Assert.Equal("Congratulations You Earned 20,000 Coins For Completing Missions", GM.MessageScreen.GetComponent<Text>().text);
     Engine.Run(31);
     Assert.Equal((true, false), (Shown("MissionMarker"), Shown("MissionFailScreen")));
   }
