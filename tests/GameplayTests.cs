@@ -4,9 +4,9 @@ using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in's state is static: the tests stay in one class, which runs them one at a time.
-public class JobTests
+public class GameplayTests
 {
-  public JobTests()
+  public GameplayTests()
   {
     Engine.Reset();
     Engine.Build = Game.Build;
