@@ -42,10 +42,10 @@ public class GameplayManager : MonoBehaviour
     Coins.text = PlayerPrefs.GetInt("TotalCoins").ToString();
   }
 
-  public void CoinCollected(int v)
+  public void CoinCollected(int amount)
   {
     // Reads and rewrites the stored "TotalCoins" total. An absent key counts as 0.
-    PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins") + v);
+    PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins") + amount);
     UpdateUI();
     Source.PlayOneShot(Clip);
   }
