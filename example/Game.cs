@@ -66,23 +66,23 @@ public static class Game
   // One typed line, then a frame.
   public static void Do(string line)
   {
-    var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+    var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     var vehicle = GameplayManager.Instance?.activatedPlayerVehicle;
-    if (w[0] == "wait")
-      Engine.Run(float.Parse(w[1]));
-    else if (w[0] == "pref" && int.TryParse(w[2], out int value))
-      PlayerPrefs.SetInt(w[1], value);
-    else if (w[0] == "pref")
-      PlayerPrefs.SetString(w[1], w[2]);
-    else if (w[0] == "engine")
+    if (words[0] == "wait")
+      Engine.Run(float.Parse(words[1]));
+    else if (words[0] == "pref" && int.TryParse(words[2], out int value))
+      PlayerPrefs.SetInt(words[1], value);
+    else if (words[0] == "pref")
+      PlayerPrefs.SetString(words[1], words[2]);
+    else if (words[0] == "engine")
       vehicle.GetComponent<RCC_CarControllerV3>().engineRunning = true;
-    else if (w[0] == "drive")
-      vehicle.transform.position = GameObject.Find(w[1]).transform.position;
+    else if (words[0] == "drive")
+      vehicle.transform.position = GameObject.Find(words[1]).transform.position;
     else
     {
-      var script = GameObject.Find(w[0]).GetComponent<MonoBehaviour>();
-      var method = script.GetType().GetMethods().First(x => x.Name == w[1] && x.GetParameters().Length == w.Length - 2);
-      method.Invoke(script, method.GetParameters().Select(p => p.ParameterType == typeof(GameObject) ? GameObject.Find(w[2]) : Convert.ChangeType(w[2], p.ParameterType)).ToArray());
+      var script = GameObject.Find(words[0]).GetComponent<MonoBehaviour>();
+      var method = script.GetType().GetMethods().First(x => x.Name == words[1] && x.GetParameters().Length == words.Length - 2);
+      method.Invoke(script, method.GetParameters().Select(p => p.ParameterType == typeof(GameObject) ? GameObject.Find(words[2]) : Convert.ChangeType(words[2], p.ParameterType)).ToArray());
     }
     Engine.Frame();
   }
